@@ -39,12 +39,12 @@ namespace Evrafen
 
         public string RightCaption = "Right Caption";
 
-        ulong ChartTop;
-        ulong ChartBottom;
-        ulong ChartLeft;
-        ulong ChartRight;
-        ulong ChartWidth;
-        ulong ChartHeight;
+        protected ulong ChartTop;
+        protected ulong ChartBottom;
+        protected ulong ChartLeft;
+        protected ulong ChartRight;
+        protected ulong ChartWidth;
+        protected ulong ChartHeight;
 
 
         public int XStart;
@@ -88,7 +88,6 @@ namespace Evrafen
 
         private void DrawGrid(Graphics g)
         {
-            RectangleF r = new RectangleF();
             StringFormat textFormat = new StringFormat();
             textFormat.Alignment = StringAlignment.Center;
             textFormat.LineAlignment = StringAlignment.Center;
@@ -111,7 +110,13 @@ namespace Evrafen
             Draw.BoxRotatedText(g, LeftCaption, 90, fnt, Brushes.Black, LeftCaptionRect);
 
             g.DrawString(BottomCaption, fnt, Brushes.Black, BottomCaptionRect, textFormat);
+            DrawXLabels(g, textFormat);
+            DrawYLabels(g, textFormat);
+        }
 
+        protected virtual void DrawXLabels(Graphics g, StringFormat textFormat)
+        {
+            RectangleF r = new RectangleF();
             //Draw Grid and X Labels
             //Get one X division marker between chart limits
             int xVal = 0;
@@ -134,7 +139,11 @@ namespace Evrafen
                 g.DrawString(xVal.ToString(), fnt2, Brushes.Black, r, textFormat);
                 g.DrawLine(Pens.Silver, xPixelVal, (int)ChartTop, xPixelVal, (int)ChartBottom + ((int)Bottom - (int)ChartBottom) / 8);
             }
+        }
 
+        private void DrawYLabels(Graphics g, StringFormat textFormat)
+        {
+            RectangleF r = new RectangleF();
             //Draw grid and Y labels
             if (YDivisions > 1)
             {
@@ -172,7 +181,7 @@ namespace Evrafen
         /// bottom-right corner. gpL holds only the curve, so it skips the segment rising from the
         /// corner to bin 0, and the red outline has no vertical edge at the left.
         /// </summary>
-        private void DrawData(Graphics g)
+        protected virtual void DrawData(Graphics g)
         {
             GraphicsPath gp = new GraphicsPath();
             GraphicsPath gpL = new GraphicsPath();
@@ -215,7 +224,7 @@ namespace Evrafen
         }
 
         //Convert an x value to a pixel value. ulong width is the bin,or x value
-        private int ToChartX(ulong val)
+        protected int ToChartX(ulong val)
         {
             // Bin c sits at ChartLeft + c*ChartWidth/XBins, clamped to the plot. With 100 bins
             // over 492 pixels, bin 50 is at ChartLeft+246 and the last bin at ChartLeft+487; the
@@ -228,7 +237,7 @@ namespace Evrafen
         /// 50*241/100 = 120 pixels above the bottom. YMax must differ from YMin or the division
         /// fails.
         /// </summary>
-        private int ToChartY(ulong val)
+        protected int ToChartY(ulong val)
         {
             ulong range = YMax - YMin;
             return (int)Math.Min(Math.Max(ChartTop, ChartBottom - val * ChartHeight / range), ChartBottom);
@@ -237,6 +246,15 @@ namespace Evrafen
         private int ToDataY(int val)
         {
             return Math.Min(Math.Max((int)ChartLeft, val * (int)ChartWidth / XBins + (int)ChartLeft), (int)ChartRight);
+        }
+
+        /// <summary>
+        /// The readout is the bin index plus XStart with an MHz suffix, so each bin counts as one
+        /// MHz.
+        /// </summary>
+        protected virtual string BinText(int bin)
+        {
+            return (bin + XStart).ToString() + " MHz";
         }
 
         private void DrawStatLine(Graphics g)
@@ -266,11 +284,7 @@ namespace Evrafen
                 gp.AddLine(r.X, r.Bottom, r.X, r.Y);
                 g.FillPath(Brushes.DarkRed, gp);
 
-                // The readout is the bin index plus XStart with an MHz suffix, so each bin counts
-                // as one MHz.
-                int val = GetBin(MousePoint.X) + XStart;
-
-                String txt = val.ToString() + " MHz";
+                String txt = BinText(GetBin(MousePoint.X));
 
                 Font fnt2 = new Font(FontFamily.GenericSansSerif, 10.0f, FontStyle.Regular, GraphicsUnit.Point);
                 fnt2 = Toolbox.MaxFont(8, 14, r.Size, txt + "  ", fnt2);
