@@ -9,14 +9,14 @@ namespace Evrafen.Connection
 		uint length;
 
 		/// <summary>
-		/// Data refers to the array passed in, not a copy, so later writes to it show through.
+		/// Data is a copy of the first length bytes passed in, so it outlives the parser's buffer.
 		/// </summary>
 		public RecordEventArgs(byte id,byte[] data,uint length)
 		{
 			this.id = id;
 			this.length = length;
 			this.data = new byte[length];
-			this.data = data;
+			Buffer.BlockCopy(data, 0, this.data, 0, (int)length);
 		}
 
 		public int ID{get{return id;}}

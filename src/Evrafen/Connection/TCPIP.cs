@@ -78,9 +78,8 @@ namespace Evrafen.Connection
         /* Open the TCP connection */
         public bool Open(uint devnum)
         {
-            // devnum is not used, and true comes back whatever Connect returns.
-            Connect();
-            return true;
+            // devnum is not used. The result is Connect's, so a failed connection reads as one.
+            return Connect();
         }
 
 
