@@ -1,4 +1,5 @@
 using System;
+using Evrafen;
 using Evrafen.Connection;
 
 namespace NorriLix
@@ -12,6 +13,8 @@ namespace NorriLix
 		public string desc = "";
 		public string sn = "";
 		public string fw = "";
+
+		public const byte ID_MEASURE = 0x05;
 
 		TCPIP tcpip;
 
@@ -38,7 +41,26 @@ namespace NorriLix
 		public bool Connect()
 		{
 			bool success = false;
+			tcpip = new TCPIP(ip, Settings.Port);
+			Port = new Portal(bparser, tcpip);
+			Port.NewRecord += new RecordEventHandler(Port_NewRecord);
+			success = Port.Connect(0);
 			return success;
+		}
+
+		/// <summary>
+		/// Runs on the Portal's receive thread. A measure record holds the frequency in MHz, the
+		/// reading and the threshold, as three UInt16.
+		/// </summary>
+		private void Port_NewRecord(object sender, RecordEventArgs e)
+		{
+			if(e.ID != ID_MEASURE)
+				return;
+			MeasureData md = new MeasureData();
+			md.frequency = BitConverter.ToUInt16(e.Data, 0);
+			md.reading = BitConverter.ToUInt16(e.Data, 2);
+			md.threshold = BitConverter.ToUInt16(e.Data, 4);
+			WHound_OnMeasureData(this, md);
 		}
 
 		public void Disconnect()

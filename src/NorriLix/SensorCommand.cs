@@ -85,8 +85,11 @@ namespace NorriLix
                 desc = System.Text.Encoding.ASCII.GetString(data, l, (int)t); l += t;
 
                 Sensor s = new Sensor(stno, ip, mac, name, desc);
+                s.OnMeasureData += new MeasureDataHandler(s_OnMeasureData);
+                s.OnDetectData += new DetectDataHandler(s_OnDetectData);
 
                 SensorList.Add(s);
+                s.Connect();
             }
         }
 
