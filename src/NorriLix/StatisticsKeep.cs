@@ -168,6 +168,10 @@ namespace NorriLix
         ////when chart panel is resized
         private void ChartPanel_Resize(object sender, EventArgs e)
         {
+            // Mono's autoscaling resizes the control inside InitializeComponent, before Load has
+            // made the charts.
+            if (Chart1 == null) return;
+
             // resize charts
             Chart1.Left = 0;
             Chart1.Width = this.Width;
@@ -607,6 +611,16 @@ namespace NorriLix
             PP.Document = Doc;
             // PrintPage runs once to render the preview and again if printing is started from it.
             // HasMorePages is left false, so the report is always one page.
+            // Mono's preview has a ToolBar whose print button, tagged 0, does not print, and it
+            // leaves its preview controller on the document; .NET's has no ToolBar.
+            foreach (Control c in PP.Controls)
+                if (c is ToolBar)
+                    ((ToolBar)c).ButtonClick += delegate(object s, ToolBarButtonClickEventArgs a)
+                    {
+                        if (!0.Equals(a.Button.Tag)) return;
+                        Doc.PrintController = new StandardPrintController();
+                        Doc.Print();
+                    };
             PP.ShowDialog();
         }
 
