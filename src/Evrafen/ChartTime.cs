@@ -42,8 +42,8 @@ namespace Evrafen
 
             // Label i is centred in the i-th of n equal parts of the axis.
             RectangleF r = new RectangleF();
-            r.Y = (float)((int)ChartBottom + ((int)Bottom - (int)ChartBottom) / 4);
-            r.Height = (float)(((int)Bottom - (int)ChartBottom) / 4);
+            r.Y = (float)((int)ChartBottom + ((int)Height - (int)ChartBottom) / 4);
+            r.Height = (float)(((int)Height - (int)ChartBottom) / 4);
             r.Width = (float)((int)ChartWidth / n);
             Font fnt = new Font(FontFamily.GenericSansSerif, 16.0f, FontStyle.Regular, GraphicsUnit.Point);
             fnt = Toolbox.MaxFont(8, 24, r.Size, "XXXXXX", fnt);
@@ -52,7 +52,7 @@ namespace Evrafen
                 int x = (int)ChartLeft + i * (int)ChartWidth / n;
                 r.X = x;
                 g.DrawString(LegendX[i], fnt, Brushes.Black, r, textFormat);
-                g.DrawLine(Pens.Silver, x, (int)ChartTop, x, (int)ChartBottom + ((int)Bottom - (int)ChartBottom) / 8);
+                g.DrawLine(Pens.Silver, x, (int)ChartTop, x, (int)ChartBottom + ((int)Height - (int)ChartBottom) / 8);
             }
         }
 

@@ -125,9 +125,9 @@ namespace Evrafen
             // and read XStart, XStart+XInterval, and so on.
             int xPixelInteval = (int)ChartWidth / XDivisions;
             int xPixelVal = (int)ChartLeft;
-            r.Y = (float)((int)ChartBottom - 0 + ((int)Bottom - (int)ChartBottom) / 4);
+            r.Y = (float)((int)ChartBottom - 0 + ((int)Height - (int)ChartBottom) / 4);
             r.X = (float)(xPixelVal - xPixelInteval / 2);
-            r.Height = (float)(((int)Bottom - (int)ChartBottom) / 4);
+            r.Height = (float)(((int)Height - (int)ChartBottom) / 4);
             r.Width = (float)xPixelInteval;
             Font fnt2 = new Font(FontFamily.GenericSansSerif, 16.0f, FontStyle.Regular, GraphicsUnit.Point);
             fnt2 = Toolbox.MaxFont(8, 24, r.Size, "XXXXXX", fnt2);
@@ -137,7 +137,7 @@ namespace Evrafen
                 xPixelVal = (int)ChartLeft + (int)i * (int)ChartWidth / XDivisions;
                 r.X = (float)(xPixelVal - xPixelInteval / 2);
                 g.DrawString(xVal.ToString(), fnt2, Brushes.Black, r, textFormat);
-                g.DrawLine(Pens.Silver, xPixelVal, (int)ChartTop, xPixelVal, (int)ChartBottom + ((int)Bottom - (int)ChartBottom) / 8);
+                g.DrawLine(Pens.Silver, xPixelVal, (int)ChartTop, xPixelVal, (int)ChartBottom + ((int)Height - (int)ChartBottom) / 8);
             }
         }
 
@@ -232,15 +232,15 @@ namespace Evrafen
             return Math.Min(Math.Max((int)ChartLeft, (int)val * (int)ChartWidth / XBins + (int)ChartLeft), (int)ChartRight);
         }
         /// <summary>
-        /// Scales from zero with unsigned math and measures upward from ChartBottom, then clamps to
-        /// the plot. With YMax 100, YMin 0 and a plot 241 pixels high, a value of 50 lands
-        /// 50*241/100 = 120 pixels above the bottom. YMax must differ from YMin or the division
-        /// fails.
+        /// Scales from zero with unsigned math and measures upward from ChartBottom, at most to
+        /// ChartTop, so a value above YMax reaches the top. With YMax 100, YMin 0 and a plot 241
+        /// pixels high, a value of 50 lands 50*241/100 = 120 pixels above the bottom. YMax must
+        /// differ from YMin or the division fails.
         /// </summary>
         protected int ToChartY(ulong val)
         {
             ulong range = YMax - YMin;
-            return (int)Math.Min(Math.Max(ChartTop, ChartBottom - val * ChartHeight / range), ChartBottom);
+            return (int)Math.Min(Math.Max(ChartTop, ChartBottom - Math.Min(val * ChartHeight / range, ChartHeight)), ChartBottom);
         }
 
         private int ToDataY(int val)
@@ -273,7 +273,7 @@ namespace Evrafen
                 r.X = (int)MousePoint.X - (int)ChartWidth / 10;
                 r.Y = (int)ChartBottom + 10;
                 r.Width = (int)ChartWidth / 5;
-                r.Height = ((int)Bottom - (int)ChartBottom) / 4;
+                r.Height = ((int)Height - (int)ChartBottom) / 4;
 
                 gp.AddLine(r.X, r.Y, MousePoint.X - 10, r.Y);
                 gp.AddLine(MousePoint.X - 10, r.Y, MousePoint.X, (int)ChartBottom);
@@ -301,8 +301,8 @@ namespace Evrafen
                     r.X = MousePoint.X + 10;
                     // The bubble sits just above the plotted height of the hovered bin.
                     r.Y = ToChartY(XData[GetBin(MousePoint.X)]) - ((int)ChartHeight / 10 - 10);
-                    r.Width = ChartWidth / 20 - 10;
-                    r.Height = ChartHeight / 10 - 20;
+                    r.Width = (int)ChartWidth / 20 - 10;
+                    r.Height = (int)ChartHeight / 10 - 20;
 
                     gp.AddLine(r.Left, r.Top, r.Right, r.Top);
                     gp.AddLine(r.Right, r.Top, r.Right, r.Bottom);
@@ -315,8 +315,8 @@ namespace Evrafen
                 {
                     r.X = MousePoint.X - (int)ChartWidth / 20;
                     r.Y = ToChartY(XData[GetBin(MousePoint.X)]) - ((int)ChartHeight / 10 - 10);
-                    r.Width = ChartWidth / 20 - 10;
-                    r.Height = ChartHeight / 10 - 20;
+                    r.Width = (int)ChartWidth / 20 - 10;
+                    r.Height = (int)ChartHeight / 10 - 20;
 
                     gp.AddLine(r.Left, r.Top, r.Right, r.Top);
                     gp.AddLine(r.Right, r.Top, r.Right, r.Bottom - 10);
@@ -365,9 +365,12 @@ namespace Evrafen
             LeftCaptionRect.Height = (float)((int)ChartLeft / 2);
 
             BottomCaptionRect.X = ChartLeft;
-            BottomCaptionRect.Y = (float)(((int)Bottom + (int)ChartBottom) / 2);
+            BottomCaptionRect.Y = (float)(((int)Height + (int)ChartBottom) / 2);
             BottomCaptionRect.Width = ChartWidth;
-            BottomCaptionRect.Height = (float)(((int)Bottom - (int)ChartBottom) / 3);
+            BottomCaptionRect.Height = (float)(((int)Height - (int)ChartBottom) / 3);
+
+            // The hover marks follow the new plot: a pointer it no longer covers is out of it.
+            MouseInChart = InChart(MousePoint);
         }
 
         private Point MousePoint;
@@ -435,11 +438,11 @@ namespace Evrafen
             double maxVal = 0;
             foreach (ulong eachBin in XData)
             {
-                double thisBin = (int)eachBin;
+                double thisBin = eachBin;
                 maxVal = Math.Max(maxVal, thisBin);
             }
             double pow = Math.Ceiling(Math.Log10(maxVal));
-            YMax = (uint)Math.Max(10, (int)Math.Pow(10, pow));
+            YMax = (ulong)Math.Max(10, Math.Pow(10, pow));
         }
         /// <summary>
         /// Renders grid, data and any hover marks onto a new bitmap the size of the control;
@@ -452,6 +455,7 @@ namespace Evrafen
             DrawGrid(g);
             DrawData(g);
             DrawStatLine(g);
+            g.Dispose();
             return i;
         }
     }

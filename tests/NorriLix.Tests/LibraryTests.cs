@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Evrafen;
 using Evrafen.Security;
@@ -36,7 +37,7 @@ namespace NorriLix.Tests
         }
 
         [Fact]
-        public void ChartTimeIgnoresBinsOutsideItsDivisionsAndScalesToAPowerOfTen()
+        public void ChartTimeIgnoresBinsOutsideItsDivisionsScalesToAPowerOfTenAndDrawsWithinItsPlotAndControl()
         {
             ChartTime c = new ChartTime(new Panel());
             c.XDivisions = 288;
@@ -52,7 +53,9 @@ namespace NorriLix.Tests
             c.NormalizeYRange();
             Assert.Equal(1000ul, c.YMax);
 
-            // Bar 2 of 6 fills its sixth of the plot from the axis up to 5 of 10.
+            // Bar 2 of 6 fills its sixth of the plot from the axis up to 5 of 10. The chart sits
+            // below its parent's top, and its labels under the axis still fall inside it.
+            c.Top = 200;
             c.Size = new Size(615, 402);
             c.XDivisions = 6;
             c.SetData(2, 5);
@@ -63,7 +66,27 @@ namespace NorriLix.Tests
                 Assert.Equal(Color.PaleGoldenrod.ToArgb(), b.GetPixel(260, 300).ToArgb());
                 Assert.NotEqual(Color.PaleGoldenrod.ToArgb(), b.GetPixel(260, 150).ToArgb());
                 Assert.NotEqual(Color.PaleGoldenrod.ToArgb(), b.GetPixel(100, 300).ToArgb());
+                Assert.True(Enumerable.Range(330, 72).Any(y => Enumerable.Range(61, 492).Any(x => b.GetPixel(x, y).A > 0 && b.GetPixel(x, y).R < 100)));
             }
+
+            // A value above YMax fills its bar up to the top of the plot.
+            c.SetData(4, 50);
+            using (Bitmap b = (Bitmap)c.GetImage())
+                Assert.Equal(Color.PaleGoldenrod.ToArgb(), b.GetPixel(430, 90).ToArgb());
+
+            // The hover marks follow a resize: a pointer over the right of the plot is outside a
+            // narrower one, and a plot too small for the value bubble keeps it near the pointer.
+            MouseMove(c, 500, 200);
+            c.Size = new Size(200, 300);
+            c.GetImage().Dispose();
+            MouseMove(c, 60, 150);
+            using (Bitmap b = (Bitmap)c.GetImage())
+                Assert.NotEqual(Color.Blue.ToArgb(), b.GetPixel(60, 30).ToArgb());
+        }
+
+        static void MouseMove(Control c, int x, int y)
+        {
+            typeof(Control).GetMethod("OnMouseMove", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { new MouseEventArgs(MouseButtons.None, 0, x, y, 0) });
         }
 
         [Fact]
