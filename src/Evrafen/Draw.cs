@@ -43,6 +43,9 @@ namespace Evrafen
 		
 			g.RotateTransform(deg);
 			g.TranslateTransform(-ctr.X, -ctr.Y);
+			gp.Dispose();
+			sb.Dispose();
+			pen.Dispose();
 		}
 
 		/// <summary>
@@ -71,6 +74,7 @@ namespace Evrafen
 			g.DrawString(s, f, b, new RectangleF(0, 0, r.Width, r.Height), sf);
 			g.RotateTransform(angle);
 			g.TranslateTransform(-r.X, -r.Y);
+			sf.Dispose();
 		}
 	}
 }

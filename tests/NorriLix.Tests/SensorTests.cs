@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Reflection;
 using Evrafen;
+using Evrafen.Connection;
 using Xunit;
 
 namespace NorriLix.Tests
@@ -23,6 +25,12 @@ namespace NorriLix.Tests
                 server.Send(Sensor.ID_MEASURE, Loopback.Measure(851, 100, 100));
                 server.Send(Sensor.ID_MEASURE, Loopback.Measure(852, 99, 100));
                 Loopback.Pump(() => { lock (measures) return measures.Count == 3; });
+
+                // The sensor going away marks its link closed, so the receive loop idles.
+                Portal port = (Portal)typeof(Sensor).GetField("Port", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s);
+                server.Dispose();
+                Loopback.Pump(() => !port.Connected);
+                Assert.Equal("NorriLix Has Disconnected.", port.StatusString);
                 s.Disconnect();
 
                 Assert.All(measures, md => { Assert.Equal(7, md.id); Assert.Equal("00-11-22-33-44-55", md.address); });

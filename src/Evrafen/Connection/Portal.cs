@@ -62,7 +62,8 @@ namespace Evrafen.Connection
 		public Portal(IParser parser,IConnection connection)
 		{
 			ShuttingDown = false;
-			WriteQ = new System.Collections.Queue();
+			// Write enqueues on the caller's thread while Send dequeues on its own.
+			WriteQ = System.Collections.Queue.Synchronized(new System.Collections.Queue());
 			WriteQ.Clear();
 			ReadQ = new System.Collections.Queue();
 			ReadQ.Clear();
@@ -143,8 +144,8 @@ namespace Evrafen.Connection
 				{
 					try
 					{
-						// Only the first bytes entries of buf are parsed. Exceptions are swallowed
-						// and the loop goes on.
+						// Only the first bytes entries of buf are parsed. A failed read marks the
+						// link closed, as a failed write does, and the loop then idles.
 						bytes = Connection.Read(ref buf, MAX_BUFFER);
 
 						// -1 means nothing was read, so the thread sleeps 10 ms instead of polling
@@ -170,8 +171,13 @@ namespace Evrafen.Connection
 					}
 					catch(Exception)
 					{
+						StatusString = "NorriLix Has Disconnected.";
+						Connected = false;
+						Connection.Close();
 					}
 				}
+				else
+					Thread.Sleep(10);
 			} //end of shutdown
 		}
 

@@ -141,9 +141,11 @@ namespace Evrafen.Connection
 
         public int Read(ref byte[] buffer, uint maxlen)
         {
-            // Requires a successful Connect. It may return fewer bytes than maxlen, and 0 once the
-            // stream has ended.
-            return reader.Read(buffer,0, (int)maxlen);
+            // Requires a successful Connect. It may return fewer bytes than maxlen, and throws once
+            // the stream has ended.
+            int n = reader.Read(buffer,0, (int)maxlen);
+            if (n == 0) throw new EndOfStreamException();
+            return n;
         }
 
         public int Write(byte[] b, uint length)
