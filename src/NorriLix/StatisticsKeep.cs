@@ -140,10 +140,10 @@ namespace NorriLix
             Chart2.Enabled = true;
             Chart2.Dock = System.Windows.Forms.DockStyle.Fill;
             Chart2.TopCaption = StatTypeCombo.Text + "  " + DateTime.Today.ToLongDateString();
-            Chart1.TopCaption2 = "( Frequency in MHz )";
+            Chart2.TopCaption2 = "( Frequency in MHz )";
             Chart2.LeftCaption = "Detection Count";
             Chart2.YDivisions = 11;
-            Chart2.XDivisions = 15;
+            Chart2.XDivisions = 14;
             // 14 divisions of 100 from XStart 600 end at 2000, and 1401 bins is one per whole
             // number from 600 through 2000.
             Chart2.XBins = 1401;
@@ -160,7 +160,7 @@ namespace NorriLix
             // The top 20% is left for the combos and button. At a height of 565 the panel starts
             // at 113.
             ChartPanel.Top = 2*this.Height/10;
-            ChartPanel.Height = this.Bottom - ChartPanel.Top;
+            ChartPanel.Height = this.Height - ChartPanel.Top;
             ChartPanel.Left = 0;
             ChartPanel.Width = this.Width;
         }
@@ -323,11 +323,11 @@ namespace NorriLix
             ushort cycles = BitConverter.ToUInt16(data, 0);
 
             // for frequency, we rely on DataLength and BeginCycle
-            Int16 hits;
-            UInt64 freq;
-            // Each record is 10 bytes: a 2-byte Int16 count, then an 8-byte UInt64 frequency,
-            // after a 2-byte UInt16 record total. Record n starts at 2 + 10*n, so 3 records need
-            // 32 bytes, and a shorter buffer makes BitConverter throw partway through, after
+            Int16 freq;
+            UInt64 hits;
+            // Each record is 10 bytes: a 2-byte Int16 frequency in MHz, then an 8-byte UInt64
+            // count, after a 2-byte UInt16 record total. Record n starts at 2 + 10*n, so 3 records
+            // need 32 bytes, and a shorter buffer makes BitConverter throw partway through, after
             // Chart2 has already been cleared.
             int IPos = 2;
 
@@ -339,13 +339,13 @@ namespace NorriLix
             {
                 // BitConverter reads in the machine's byte order. A total of zero leaves Chart2
                 // empty but still normalized and redrawn.
-                hits = BitConverter.ToInt16(data, IPos);
+                freq = BitConverter.ToInt16(data, IPos);
                 IPos += 2;
-                freq = BitConverter.ToUInt64(data, IPos);
+                hits = BitConverter.ToUInt64(data, IPos);
                 IPos += 8;
 
                 // set the chart data
-                Chart2.SetData(hits-600, freq);
+                Chart2.SetData(freq-600, hits);
             }
 
             // normalize the y range
@@ -622,6 +622,8 @@ namespace NorriLix
                         Doc.Print();
                     };
             PP.ShowDialog();
+            PP.Dispose();
+            Doc.Dispose();
         }
 
         // print document to printer
@@ -644,9 +646,10 @@ namespace NorriLix
             sf.LineAlignment = StringAlignment.Center;
 
             // size font to fit the title area
-            Font font = new Font("Arial", 30);
+            Font arial = new Font("Arial", 30);
             Size sz = new Size(e.PageBounds.Width, 10 * e.PageBounds.Height / 100);
-            font = Evrafen.Toolbox.MaxFont(12, 30, sz, "XXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXX", font);
+            Font font = Evrafen.Toolbox.MaxFont(12, 30, sz, "XXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXXX", arial);
+            arial.Dispose();
 
             // measure text height
             line_height = font.GetHeight(e.Graphics);
@@ -665,11 +668,13 @@ namespace NorriLix
             rect.Height = 4 * e.PageBounds.Height / 10;
             if (StatTypeCombo.SelectedIndex < 3)
             {
-                e.Graphics.DrawImage(this.Chart1.GetImage(), rect);
+                using (Image chart = this.Chart1.GetImage())
+                    e.Graphics.DrawImage(chart, rect);
             }
             else
             {
-                e.Graphics.DrawImage(this.Chart2.GetImage(), rect);
+                using (Image chart = this.Chart2.GetImage())
+                    e.Graphics.DrawImage(chart, rect);
             }
 
             //draw footer
@@ -679,6 +684,8 @@ namespace NorriLix
 
             txt = "Provided by: Northwind Instruments Ltd. NorriLix";
             e.Graphics.DrawString(txt, font, Brushes.Black, rect, sf);
+            font.Dispose();
+            sf.Dispose();
         }
 
         ////print document to printer
