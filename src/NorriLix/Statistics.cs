@@ -319,30 +319,29 @@ namespace NorriLix
         // frequency report handler
         private void server_OnFrequencyReport(object sender, byte[] data, ushort len)
         {
-            // get cycle count
-            ushort cycles = BitConverter.ToUInt16(data, 0);
+            // get record count
+            ushort count = BitConverter.ToUInt16(data, 0);
 
-            // for frequency, we rely on DataLength and BeginCycle
             Int16 freq;
             UInt64 hits;
             // Each record is 10 bytes: a 2-byte Int16 frequency in MHz, then an 8-byte UInt64
             // count, after a 2-byte UInt16 record total. Record n starts at 2 + 10*n, so 3 records
             // need 32 bytes, and a shorter buffer makes BitConverter throw partway through, after
             // Chart2 has already been cleared.
-            int IPos = 2;
+            int pos = 2;
 
             // wipe out the old data
             Chart2.ClearData();
 
             // loop over the frequency table
-            for (ushort i = 0; i < cycles; i++)
+            for (ushort i = 0; i < count; i++)
             {
                 // BitConverter reads in the machine's byte order. A total of zero leaves Chart2
                 // empty but still normalized and redrawn.
-                freq = BitConverter.ToInt16(data, IPos);
-                IPos += 2;
-                hits = BitConverter.ToUInt64(data, IPos);
-                IPos += 8;
+                freq = BitConverter.ToInt16(data, pos);
+                pos += 2;
+                hits = BitConverter.ToUInt64(data, pos);
+                pos += 8;
 
                 // set the chart data
                 Chart2.SetData(freq-600, hits);
@@ -363,7 +362,7 @@ namespace NorriLix
             //update chart based on range and type
             Chart1.LegendX.Clear();
             DateTime start;
-            long start_decimal;
+            long start_bucket;
 
             int d;  // number of days in month
 
@@ -385,13 +384,13 @@ namespace NorriLix
                         // bucket number of midnight. Row keys in dr[0] must count buckets from the
                         // same zero as DateTime.Ticks, so a row 12 buckets after midnight plots at
                         // x = 12, i.e. 01:00.
-                        start_decimal = start.Ticks / (5 * MINUTE_TICKS);
+                        start_bucket = start.Ticks / (5 * MINUTE_TICKS);
                         foreach (DataRow dr in data.Rows)
                         {
                             // Rows outside the day give negative positions or positions past 287,
                             // and SetData receives them as they are. Convert.ToInt16 throws on
                             // DBNull or on counts above 32767.
-                            Chart1.SetData((int)(Convert.ToInt64(dr[0])-start_decimal), Convert.ToInt16(dr[1]));
+                            Chart1.SetData((int)(Convert.ToInt64(dr[0])-start_bucket), Convert.ToInt16(dr[1]));
                         }
                     }
                     break;
@@ -407,10 +406,10 @@ namespace NorriLix
                     Chart1.XInterval = 5;
                     if (data != null)
                     {
-                        start_decimal = start.Ticks / (5 * MINUTE_TICKS);
+                        start_bucket = start.Ticks / (5 * MINUTE_TICKS);
                         foreach (DataRow dr in data.Rows)
                         {
-                            Chart1.SetData((int)(Convert.ToInt64(dr[0]) - start_decimal), Convert.ToInt16(dr[1]));
+                            Chart1.SetData((int)(Convert.ToInt64(dr[0]) - start_bucket), Convert.ToInt16(dr[1]));
                         }
                     }
                     break;
@@ -429,10 +428,10 @@ namespace NorriLix
                     {
                         // Hour buckets: 7 days * 24 = 168 divisions, and x = dr[0] minus the hour
                         // number of Sunday midnight.
-                        start_decimal = start.Ticks / HOUR_TICKS;
+                        start_bucket = start.Ticks / HOUR_TICKS;
                         foreach (DataRow dr in data.Rows)
                         {
-                            Chart1.SetData((int)(Convert.ToInt64(dr[0]) - start_decimal), Convert.ToInt16(dr[1]));
+                            Chart1.SetData((int)(Convert.ToInt64(dr[0]) - start_bucket), Convert.ToInt16(dr[1]));
                         }
                     }
                     break;
@@ -449,10 +448,10 @@ namespace NorriLix
                     Chart1.XInterval = 60;
                     if (data != null)
                     {
-                        start_decimal = start.Ticks / HOUR_TICKS;
+                        start_bucket = start.Ticks / HOUR_TICKS;
                         foreach (DataRow dr in data.Rows)
                         {
-                            Chart1.SetData((int)(Convert.ToInt64(dr[0]) - start_decimal), Convert.ToInt16(dr[1]));
+                            Chart1.SetData((int)(Convert.ToInt64(dr[0]) - start_bucket), Convert.ToInt16(dr[1]));
                         }
                     }
                     break;
@@ -490,10 +489,10 @@ namespace NorriLix
                     if (data != null)
                     {
                         // Bucket width is 4 * HOUR_TICKS, matching XInterval 240 minutes.
-                        start_decimal = start.Ticks / (4 * HOUR_TICKS);
+                        start_bucket = start.Ticks / (4 * HOUR_TICKS);
                         foreach (DataRow dr in data.Rows)
                         {
-                            Chart1.SetData((int)(Convert.ToInt64(dr[0]) - start_decimal), Convert.ToInt16(dr[1]));
+                            Chart1.SetData((int)(Convert.ToInt64(dr[0]) - start_bucket), Convert.ToInt16(dr[1]));
                         }
                     }
                     break;
@@ -529,10 +528,10 @@ namespace NorriLix
                     Chart1.XInterval = 240;
                     if (data != null)
                     {
-                        start_decimal = start.Ticks / (4 * HOUR_TICKS);
+                        start_bucket = start.Ticks / (4 * HOUR_TICKS);
                         foreach (DataRow dr in data.Rows)
                         {
-                            Chart1.SetData((int)(Convert.ToInt64(dr[0]) - start_decimal), Convert.ToInt16(dr[1]));
+                            Chart1.SetData((int)(Convert.ToInt64(dr[0]) - start_bucket), Convert.ToInt16(dr[1]));
                         }
                     }
                     break;
@@ -553,10 +552,10 @@ namespace NorriLix
                     Chart1.XInterval = 1440;
                     if (data != null)
                     {
-                        start_decimal = start.Ticks / DAY_TICKS;
+                        start_bucket = start.Ticks / DAY_TICKS;
                         foreach (DataRow dr in data.Rows)
                         {
-                            Chart1.SetData((int)(Convert.ToInt64(dr[0]) - start_decimal), Convert.ToInt16(dr[1]));
+                            Chart1.SetData((int)(Convert.ToInt64(dr[0]) - start_bucket), Convert.ToInt16(dr[1]));
                         }
                     }
                     break;
@@ -574,10 +573,10 @@ namespace NorriLix
                     Chart1.XInterval = 1440;
                     if (data != null)
                     {
-                        start_decimal = start.Ticks / DAY_TICKS;
+                        start_bucket = start.Ticks / DAY_TICKS;
                         foreach (DataRow dr in data.Rows)
                         {
-                            Chart1.SetData((int)(Convert.ToInt64(dr[0]) - start_decimal), Convert.ToInt16(dr[1]));
+                            Chart1.SetData((int)(Convert.ToInt64(dr[0]) - start_bucket), Convert.ToInt16(dr[1]));
                         }
                     }
                     break;
