@@ -199,8 +199,7 @@ namespace NorriLix
             // Index 3 is "Frequencies Detected", the only type drawn on the XY chart, and 0 to 2
             // use the time chart. The print handler tests the same split with < 3, so the two must
             // change together.
-            int sel=StatTypeCombo.SelectedIndex;
-            if (sel == 3)
+            if (StatTypeCombo.SelectedIndex == 3)
             {
                 Chart2.Visible = true;
                 Chart2.Enabled = true;
@@ -232,7 +231,6 @@ namespace NorriLix
             int d;
             DateTime start;
             DateTime end;
-            DateTime fdate;
 
             switch (TimePeriodCombo.SelectedIndex)
             {
@@ -254,20 +252,18 @@ namespace NorriLix
 
                 case 2: // this week
                     end = DateTime.Today;
-                    fdate = DateTime.Today;
                     // Sunday is 0 in DayOfWeek, so this steps back to the latest Sunday, or stays
                     // on today if it is Sunday. On a Wednesday it goes back 3 days. Weeks
                     // therefore begin on Sunday, matching WeekRange.
-                    start = end.AddDays(-((int)fdate.DayOfWeek));
+                    start = end.AddDays(-(int)end.DayOfWeek);
                     Chart2.TopCaption = StatTypeCombo.Text + " the week of " + start.ToLongDateString();
                     server.GetFrequencyReport(start, start.AddDays(7));
                     break;
 
                 case 3: // last week
                     end = DateTime.Today;
-                    fdate = DateTime.Today;
                     // The extra 7 days gives the Sunday before the current week's Sunday.
-                    start = end.AddDays(-((int)fdate.DayOfWeek) - 7);
+                    start = end.AddDays(-(int)end.DayOfWeek - 7);
                     Chart2.TopCaption = StatTypeCombo.Text + " the week of " + start.ToLongDateString();
                     server.GetFrequencyReport(start, start.AddDays(7));
                     break;
@@ -416,8 +412,7 @@ namespace NorriLix
 
                 case 2: // this week
                     end = DateTime.Today;
-                    DateTime fdate = DateTime.Today;
-                    start = end.AddDays(-((int)fdate.DayOfWeek));
+                    start = end.AddDays(-(int)end.DayOfWeek);
                     Chart1.TopCaption = StatTypeCombo.Text + " the week of " + start.ToLongDateString();
                     Chart1.TopCaption2 = "( 1 Hour Totals )";
                     Chart1.LegendX.AddRange(WeekRange);
@@ -438,8 +433,7 @@ namespace NorriLix
 
                 case 3: // last week
                     end = DateTime.Today;
-                    fdate = DateTime.Today;
-                    start = end.AddDays(-((int)fdate.DayOfWeek) - 7);
+                    start = end.AddDays(-(int)end.DayOfWeek - 7);
                     Chart1.TopCaption = StatTypeCombo.Text + " the week of " + start.ToLongDateString();
                     Chart1.TopCaption2 = "( 1 Hour Totals )";
                     Chart1.LegendX.AddRange(WeekRange);
@@ -633,7 +627,6 @@ namespace NorriLix
 
             // get margins
             float text_top = e.MarginBounds.Top;
-            float text_left = e.MarginBounds.Left;
             float line_height;
 
             // define target rectangle
