@@ -40,12 +40,10 @@ namespace NorriLix
 
 		public bool Connect()
 		{
-			bool success = false;
 			tcpip = new TCPIP(ip, Settings.Port);
 			Port = new Portal(bparser, tcpip);
 			Port.NewRecord += new RecordEventHandler(Port_NewRecord);
-			success = Port.Connect(0);
-			return success;
+			return Port.Connect(0);
 		}
 
 		/// <summary>
@@ -110,8 +108,7 @@ namespace NorriLix
 			{
 				if(Detecting == true) //no longer detecting
 				{
-					DateTime now = System.DateTime.Now;
-					TimeSpan ts = now - DetectStart;
+					TimeSpan ts = System.DateTime.Now - DetectStart;
 
 					DetectData dd = new DetectData();
 					dd.id = id;

@@ -43,8 +43,6 @@ namespace NorriLix
             Count = BitConverter.ToUInt16(data, 0);
             l = 2;
 
-            ASCIIEncoding enc = new ASCIIEncoding();;
-
             for (short i = 0; i < Count; i++)
             {
                 // 14 is the fixed part before the name: 2 + 4 + 6 + 2.
@@ -55,9 +53,7 @@ namespace NorriLix
 
                 // Address bytes keep packet order in the dotted form, so C0 A8 01 0A gives
                 // 192.168.1.10.
-                IPAddress ipns = new IPAddress((long)addr);
-
-                ip = ipns.ToString();
+                ip = new IPAddress(addr).ToString();
 
                 mac = data[l].ToString("X02"); l++;
                 mac += "-";
@@ -74,15 +70,15 @@ namespace NorriLix
                 t = BitConverter.ToUInt16(data, l); l += 2;
 
                 // Covers the name and the description length field that follows it.
-                if (end - l < (int)t + 2) break;
+                if (end - l < t + 2) break;
 
-                name = System.Text.Encoding.ASCII.GetString(data, l, (int)t); l += t;
+                name = System.Text.Encoding.ASCII.GetString(data, l, t); l += t;
 
                 t = BitConverter.ToUInt16(data, l); l += 2;
 
-                if (end - l < (int)t) break;
+                if (end - l < t) break;
 
-                desc = System.Text.Encoding.ASCII.GetString(data, l, (int)t); l += t;
+                desc = System.Text.Encoding.ASCII.GetString(data, l, t); l += t;
 
                 Sensor s = new Sensor(stno, ip, mac, name, desc);
                 s.OnMeasureData += new MeasureDataHandler(s_OnMeasureData);
