@@ -44,7 +44,7 @@ namespace Evrafen {
                 return (byte)_Band;
             }
             set {
-                _Band = (ushort)value;
+                _Band = value;
                 Evrafen.Registry.Save.Write("Band", _Band);
             }
         }
@@ -84,7 +84,7 @@ namespace Evrafen {
         static ushort _ManualThreshold = 100;
         public static ushort ManualThreshold {
             get {
-                _ManualThreshold = (ushort)Evrafen.Registry.Restore.Read("ManualThreshold", _ManualThreshold);
+                _ManualThreshold = Evrafen.Registry.Restore.Read("ManualThreshold", _ManualThreshold);
                 return _ManualThreshold;
             }
             set {
@@ -105,7 +105,7 @@ namespace Evrafen {
                 return (byte)_OutputMode;
             }
             set {
-                _OutputMode = (ushort)value;
+                _OutputMode = value;
                 Evrafen.Registry.Save.Write("OutputMode", _OutputMode);
             }
         }

@@ -129,8 +129,6 @@ namespace Evrafen.Registry {
 
         static RegistryKey rk;
 
-        static object s;
-
         public static short Open() {
             // Opens the key read-only. Returns -1 when it does not exist yet, for example before
             // any setting has been saved.
@@ -150,23 +148,19 @@ namespace Evrafen.Registry {
             // GetValue returns the default when the name is missing. A stored value that can't be
             // converted to the target type makes Convert throw, and the caller's default is not
             // used in that case.
-            s = rk.GetValue(name, def);
-            return (Convert.ToInt16(s));
+            return (Convert.ToInt16(rk.GetValue(name, def)));
         }
 
         public static ushort Value(string name, ushort def) {
-            s = rk.GetValue(name, def);
-            return (Convert.ToUInt16(s));
+            return (Convert.ToUInt16(rk.GetValue(name, def)));
         }
 
         public static uint Value(string name, uint def) {
-            s = rk.GetValue(name, def);
-            return (Convert.ToUInt32(s));
+            return (Convert.ToUInt32(rk.GetValue(name, def)));
         }
 
         public static int Value(string name, int def) {
-            s = rk.GetValue(name, def);
-            return (Convert.ToInt32(s));
+            return (Convert.ToInt32(rk.GetValue(name, def)));
         }
 
         public static string Value(string name, string value) {
