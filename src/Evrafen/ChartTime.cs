@@ -42,9 +42,9 @@ namespace Evrafen
 
             // Label i is centred in the i-th of n equal parts of the axis.
             RectangleF r = new RectangleF();
-            r.Y = (float)((int)ChartBottom + ((int)Height - (int)ChartBottom) / 4);
-            r.Height = (float)(((int)Height - (int)ChartBottom) / 4);
-            r.Width = (float)((int)ChartWidth / n);
+            r.Y = (int)ChartBottom + (Height - (int)ChartBottom) / 4;
+            r.Height = (Height - (int)ChartBottom) / 4;
+            r.Width = (int)ChartWidth / n;
             Font fnt = new Font(FontFamily.GenericSansSerif, 16.0f, FontStyle.Regular, GraphicsUnit.Point);
             fnt = Toolbox.MaxFont(8, 24, r.Size, "XXXXXX", fnt);
             for (int i = 0; i < n; i++)
@@ -52,7 +52,7 @@ namespace Evrafen
                 int x = (int)ChartLeft + i * (int)ChartWidth / n;
                 r.X = x;
                 g.DrawString(LegendX[i], fnt, Brushes.Black, r, textFormat);
-                g.DrawLine(Pens.Silver, x, (int)ChartTop, x, (int)ChartBottom + ((int)Height - (int)ChartBottom) / 8);
+                g.DrawLine(Pens.Silver, x, (int)ChartTop, x, (int)ChartBottom + (Height - (int)ChartBottom) / 8);
             }
         }
 

@@ -123,21 +123,21 @@ namespace Evrafen
             // XDivisions must be at least 1. Each label box is one interval wide and centred on
             // its grid line. With 492 pixels and 10 divisions, the 11 labels sit 49 pixels apart
             // and read XStart, XStart+XInterval, and so on.
-            int xPixelInteval = (int)ChartWidth / XDivisions;
+            int xPixelInterval = (int)ChartWidth / XDivisions;
             int xPixelVal = (int)ChartLeft;
-            r.Y = (float)((int)ChartBottom - 0 + ((int)Height - (int)ChartBottom) / 4);
-            r.X = (float)(xPixelVal - xPixelInteval / 2);
-            r.Height = (float)(((int)Height - (int)ChartBottom) / 4);
-            r.Width = (float)xPixelInteval;
+            r.Y = (int)ChartBottom + (Height - (int)ChartBottom) / 4;
+            r.X = xPixelVal - xPixelInterval / 2;
+            r.Height = (Height - (int)ChartBottom) / 4;
+            r.Width = xPixelInterval;
             Font fnt2 = new Font(FontFamily.GenericSansSerif, 16.0f, FontStyle.Regular, GraphicsUnit.Point);
             fnt2 = Toolbox.MaxFont(8, 24, r.Size, "XXXXXX", fnt2);
             for (int i = 0; i <= XDivisions; i++)
             {
-                xVal = (int)XStart + (int)i * (int)XInterval;
-                xPixelVal = (int)ChartLeft + (int)i * (int)ChartWidth / XDivisions;
-                r.X = (float)(xPixelVal - xPixelInteval / 2);
+                xVal = XStart + i * XInterval;
+                xPixelVal = (int)ChartLeft + i * (int)ChartWidth / XDivisions;
+                r.X = xPixelVal - xPixelInterval / 2;
                 g.DrawString(xVal.ToString(), fnt2, Brushes.Black, r, textFormat);
-                g.DrawLine(Pens.Silver, xPixelVal, (int)ChartTop, xPixelVal, (int)ChartBottom + ((int)Height - (int)ChartBottom) / 8);
+                g.DrawLine(Pens.Silver, xPixelVal, (int)ChartTop, xPixelVal, (int)ChartBottom + (Height - (int)ChartBottom) / 8);
             }
         }
 
@@ -150,9 +150,9 @@ namespace Evrafen
                 //Get one Y division interval
                 int yPixelInterval = (int)ChartHeight / (int)(YDivisions - 1);
                 int yPixelVal = (int)ChartBottom;
-                r.Y = (float)((int)yPixelVal - (int)yPixelInterval / 4);
+                r.Y = yPixelVal - yPixelInterval / 4;
                 r.X = (float)(ChartLeft / 2);
-                r.Height = (float)(yPixelInterval / 2);
+                r.Height = yPixelInterval / 2;
                 r.Width = (float)(ChartLeft / 2);
 
                 Font fnt3 = new Font(FontFamily.GenericSansSerif, 16.0f, FontStyle.Regular, GraphicsUnit.Point);
@@ -162,16 +162,16 @@ namespace Evrafen
                 {
                     // With YMin 0, YMax 100 and 5 divisions the labels read 0, 25, 50, 75, 100,
                     // with rows 241/4 = 60 pixels apart.
-                    ulong yVal = YMin + i * (YMax - YMin) / (ulong)(YDivisions - 1);
+                    ulong yVal = YMin + i * (YMax - YMin) / (YDivisions - 1);
                     String txt = yVal.ToString();
                     // The lowest row is skipped because the x axis already marks it.
                     if (i > 0)
                     {
                         g.DrawString(txt, fnt3, Brushes.Black, r, textFormat);
-                        g.DrawLine(Pens.Silver, (int)(ChartLeft - 5), (int)yPixelVal, (int)ChartRight, (int)yPixelVal);
+                        g.DrawLine(Pens.Silver, (int)(ChartLeft - 5), yPixelVal, (int)ChartRight, yPixelVal);
                     }
-                    yPixelVal = (int)yPixelVal - (int)yPixelInterval;
-                    r.Y = (float)((int)yPixelVal - (int)yPixelInterval / 4);
+                    yPixelVal = yPixelVal - yPixelInterval;
+                    r.Y = yPixelVal - yPixelInterval / 4;
 
                 }
             }
@@ -270,10 +270,10 @@ namespace Evrafen
 
                 GraphicsPath gp = new GraphicsPath();
 
-                r.X = (int)MousePoint.X - (int)ChartWidth / 10;
+                r.X = MousePoint.X - (int)ChartWidth / 10;
                 r.Y = (int)ChartBottom + 10;
                 r.Width = (int)ChartWidth / 5;
-                r.Height = ((int)Height - (int)ChartBottom) / 4;
+                r.Height = (Height - (int)ChartBottom) / 4;
 
                 gp.AddLine(r.X, r.Y, MousePoint.X - 10, r.Y);
                 gp.AddLine(MousePoint.X - 10, r.Y, MousePoint.X, (int)ChartBottom);
@@ -355,19 +355,19 @@ namespace Evrafen
             TopCaptionRect.Height = (int)ChartTop / 3;
 
             TopCaption2Rect.X = (float)ChartLeft;
-            TopCaption2Rect.Y = (float)((int)ChartTop / 3);
+            TopCaption2Rect.Y = (int)ChartTop / 3;
             TopCaption2Rect.Width = (float)ChartWidth;
             TopCaption2Rect.Height = (int)ChartTop / 3;
 
             LeftCaptionRect.X = 0.0f;
             LeftCaptionRect.Y = (float)ChartBottom;
-            LeftCaptionRect.Width = (float)Math.Abs((int)ChartHeight);
-            LeftCaptionRect.Height = (float)((int)ChartLeft / 2);
+            LeftCaptionRect.Width = Math.Abs((int)ChartHeight);
+            LeftCaptionRect.Height = (int)ChartLeft / 2;
 
             BottomCaptionRect.X = ChartLeft;
-            BottomCaptionRect.Y = (float)(((int)Height + (int)ChartBottom) / 2);
+            BottomCaptionRect.Y = (Height + (int)ChartBottom) / 2;
             BottomCaptionRect.Width = ChartWidth;
-            BottomCaptionRect.Height = (float)(((int)Height - (int)ChartBottom) / 3);
+            BottomCaptionRect.Height = (Height - (int)ChartBottom) / 3;
 
             // The hover marks follow the new plot: a pointer it no longer covers is out of it.
             MouseInChart = InChart(MousePoint);
@@ -419,8 +419,7 @@ namespace Evrafen
             //If the mouse is at 200 pixels from the left of the window, 
             //  200-130 = 70 pixels from the left of the graph.
             //  70*(100/2096) = 3 bars, so the mouse is hovering over the third bar.
-            int val = (pix * bins / width);
-            return val;
+            return pix * bins / width;
         }
 
         /// <summary>
@@ -438,8 +437,7 @@ namespace Evrafen
             double maxVal = 0;
             foreach (ulong eachBin in XData)
             {
-                double thisBin = eachBin;
-                maxVal = Math.Max(maxVal, thisBin);
+                maxVal = Math.Max(maxVal, eachBin);
             }
             double pow = Math.Ceiling(Math.Log10(maxVal));
             YMax = (ulong)Math.Max(10, Math.Pow(10, pow));
@@ -451,7 +449,7 @@ namespace Evrafen
         public Image GetImage()
         {
             Bitmap i = new Bitmap(this.Width, this.Height);
-            Graphics g = Graphics.FromImage((Image)i);
+            Graphics g = Graphics.FromImage(i);
             DrawGrid(g);
             DrawData(g);
             DrawStatLine(g);

@@ -17,7 +17,7 @@ namespace Evrafen
 		/// 20. The rotation and translation are undone in reverse order, which restores g's prior
 		/// transform.
 		/// </summary>
-		public static void Arrow(Graphics g, short deg, Point ctr, int len, System.Drawing.Color c)
+		public static void Arrow(Graphics g, short deg, Point ctr, int len, Color c)
 		{
 			Pen pen = new Pen(c, 3);
 			float len0 = len;
@@ -28,15 +28,15 @@ namespace Evrafen
 			//color fill
 			SolidBrush sb;
 			sb = new SolidBrush(c);
-			System.Drawing.Drawing2D.GraphicsPath gp = new System.Drawing.Drawing2D.GraphicsPath();
+			GraphicsPath gp = new GraphicsPath();
 			gp.AddLine(len0, -10, len0 + 20, 0);
 			gp.AddLine(len0, 10, len0 + 20, 0);
 			gp.AddLine(len0, 10, len0, -10);
 			g.FillPath(sb, gp);
 
 			//draw the base
-			g.FillEllipse(Brushes.Gray, (float)(len0 - 3), (float)-10, (float)6, 20);
-			g.DrawEllipse(pen, (float)(len0 - 3), (float)(-10), (float)6, (float)(20));
+			g.FillEllipse(Brushes.Gray, len0 - 3, -10, 6, 20);
+			g.DrawEllipse(pen, len0 - 3, -10, 6, 20);
 
 			//the pole
 			g.DrawLine(pen,0,0,len0,0);
