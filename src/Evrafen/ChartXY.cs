@@ -432,8 +432,8 @@ namespace Evrafen
         {
             //This sets the max Y range to a power of 10. This method is crude because it just checks
             //the value of each XData element and uses its magnitude to determine that graph's max range.
-            //If a single element is astronomically large, it will cause the grah to be a useless, 
-            //because with Y range to enormous, all other values will appear to tiny to be seen.
+            //If a single element is astronomically large, it will make the graph useless,
+            //because with the Y range too large, all other values will appear too small to be seen.
             double maxVal = 0;
             foreach (ulong eachBin in XData)
             {

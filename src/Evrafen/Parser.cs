@@ -92,7 +92,7 @@ namespace Evrafen
 					{
 						RecordState = COMPLETE;
 
-						//comepute the checksum
+						//compute the checksum
 						if(Checksum() != 0)
 						{
 							RecordState = START;

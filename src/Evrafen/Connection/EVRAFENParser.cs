@@ -104,7 +104,7 @@ namespace Evrafen.Connection
 					{
 						RecordState = COMPLETE;
 
-						//comepute the checksum
+						//compute the checksum
 						if(Checksum() != 0)
 						{
 							RecordState = START;

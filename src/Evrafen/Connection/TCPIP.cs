@@ -54,7 +54,7 @@ namespace Evrafen.Connection
         public bool Connected;
         #endregion //public members
 
-        /* contructor for TCPIP Connection. Takes an ip address and a port number */
+        /* constructor for TCPIP Connection. Takes an ip address and a port number */
         public TCPIP(string ip, int port)
         {
 
@@ -68,7 +68,7 @@ namespace Evrafen.Connection
             ReadQ.Clear();
         }
 
-        /* deconstructor */
+        /* finalizer */
         ~TCPIP()
         {
             Close();
@@ -125,7 +125,7 @@ namespace Evrafen.Connection
                     BytesReceived = 0;
                     return true;
                 }
-                catch (Exception e1)
+                catch (Exception)
                 {
 
                 }
