@@ -130,7 +130,7 @@ namespace NorriLix.Tests
                 Loopback.Pump(() => (string)Field(tiles[0], "detect") == "Detected 850 MHz");
                 Assert.Equal(Color.DarkSeaGreen, tiles[0].BackColor);
 
-                server.Send(EServer.ID_ALERT, new byte[] { 1, 0x84, 0x03, 150, 0, 100, 0, 1, State.BAND_EU, State.OUTPUT_THRESHOLD });
+                server.Send(EServer.ID_ALERT, new byte[] { 1, 0x84, 0x03, 150, 0, 100, 0, State.AUTO_THRESHOLD_ON, State.BAND_EU, State.OUTPUT_THRESHOLD });
                 Loopback.Pump(() => ((string)Field(tiles[1], "alert")).Length > 0);
                 Assert.Equal("ALERT 900 MHz  150 / 100 (auto)\nEurope, > Threshold", Field(tiles[1], "alert"));
 
